@@ -1,0 +1,10 @@
+namespace GeneralSources.Observer.Complex_With_Args
+{
+    /// <summary>
+    /// Marks an observer that is a Control: UpdateObservers runs its Update on the control's own
+    /// thread through Invoke.
+    /// </summary>
+    public interface IGuiObserver : IObserver
+    {
+    }
+}

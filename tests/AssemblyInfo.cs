@@ -1,0 +1,2 @@
+// WinForms and log4net state is shared by the whole test run.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
