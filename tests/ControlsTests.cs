@@ -25,5 +25,14 @@ namespace GeneralSources.Tests
                 Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), Shown(led).ToArgb());
             }
         }
+
+        [Fact]
+        public void FloatSliderLabelShowsTheValueItHolds()
+        {
+            ThrottleFloatControl slider = new ThrottleFloatControl { Minimum = 0, step = 1, Span = 10 };
+            slider.Value = 15;
+            Assert.Equal(10f, slider.Value);
+            Assert.Equal("10", slider.Controls["tbValue"].Text);
+        }
     }
 }

@@ -226,9 +226,9 @@ namespace GeneralSources.Controls
                     trackBar1.Value = trackBar1.Minimum;
                 else
                     trackBar1.Value = (int)(trackBar1.Minimum + (value - trackBar1.Minimum) / step);
-                // Written after the tick change, so the label shows the requested 3.7 rather than
-                // the 3.5 set by trackBar1_ValueChanged.
-                tbValue.Text = value.ToString();
+                // Written after the tick change, so the label shows the value held (3.5 for a
+                // requested 3.7, the maximum for one above it), as trackBar1_ValueChanged does.
+                tbValue.Text = Value.ToString();
             }
         }
 

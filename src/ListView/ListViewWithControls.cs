@@ -230,10 +230,10 @@ namespace GeneralSources.ListView
             }
             set
             {
+                base.View = value;
+
                 foreach (CellControl cc in MyControls)
                     cc.control.Visible = (value == System.Windows.Forms.View.Details);
-
-                base.View = value;
             }
         }
 

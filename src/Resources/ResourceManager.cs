@@ -64,7 +64,7 @@ namespace GeneralSources.Resources
 
             // Image.FromFile keeps the file open until the returned Image is disposed, so the
             // caller should dispose it.
-            return Image.FromFile(ImageDirectory + "\\" + resourceDictionary[id]);
+            return Image.FromFile(Path.Combine(ImageDirectory, resourceDictionary[id]));
         }
         /// <summary>
         /// The method to get a string resource from.

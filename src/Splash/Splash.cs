@@ -40,6 +40,7 @@ namespace GeneralSources.Splash
             Splash.TransparencyColor = transparencyColor;
             EndDelegate = Delegate;
             MyBackgroundImage = Background;
+            showing = true;
             t = new Thread(showMethod);
             // The splash form is created, shown and closed on this thread, not on the caller's.
             t.SetApartmentState(ApartmentState.MTA);
@@ -51,6 +52,7 @@ namespace GeneralSources.Splash
             Splash.CloseAfterMinTime = true;
             EndDelegate = Delegate;
             MyBackgroundImage = Background;
+            showing = true;
             t = new Thread(showMethod);
             t.SetApartmentState(ApartmentState.MTA);
             t.Start(Time);
@@ -60,6 +62,7 @@ namespace GeneralSources.Splash
         {
             EndDelegate = null;
             MyBackgroundImage = Background;
+            showing = true;
             t = new Thread(showMethod);
             t.SetApartmentState(ApartmentState.MTA);
             t.Start(minTime);
@@ -69,6 +72,7 @@ namespace GeneralSources.Splash
         {
             EndDelegate = null;
             MyBackgroundImage = Background;
+            showing = true;
             t = new Thread(showMethod);
             t.SetApartmentState(ApartmentState.MTA);
             // Default minimum display time is 3000 ms.
@@ -99,6 +103,7 @@ namespace GeneralSources.Splash
                 // First lock release
                 syncStart[0] = true;
                 MySplash.Show();
+                Application.DoEvents();
                 // Sleep only for what remains. With minTime 3000 and Show taking 200 ms, this
                 // sleeps 2800 ms; if Show took longer than minTime, there is no sleep.
                 int sw = (int)(DateTime.Now.Subtract(start).TotalMilliseconds);
@@ -138,6 +143,7 @@ namespace GeneralSources.Splash
                     }
                 }
 
+                MySplash.Close();
                 // The delegate runs on the splash thread, not on the UI thread.
                 if (EndDelegate != null)
                 {

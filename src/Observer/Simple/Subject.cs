@@ -138,10 +138,10 @@ namespace GeneralSources.Observer.Simple
                     // the rest from being notified.
                     UpdateErrors.Add(observer, e);
                 }
-                foreach( IObserver o in UpdateErrors.Keys)
-                {
-                    OnUpdateError(o, UpdateErrors[o]);
-                }
+            }
+            foreach( IObserver o in UpdateErrors.Keys)
+            {
+                OnUpdateError(o, UpdateErrors[o]);
             }
         }
     }
