@@ -26,5 +26,16 @@ namespace GeneralSources.Tests
             while (!t.Join(10))
                 Application.DoEvents();
         }
+
+        /// <summary>Handles messages here for the given time.</summary>
+        public static void Pump(int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using GeneralSources.ListView;
 using Xunit;
@@ -11,7 +13,7 @@ namespace GeneralSources.Tests
         /// </summary>
         static ListViewWithControls NewList()
         {
-            ListViewWithControls list = new ListViewWithControls { View = View.Details, Size = new System.Drawing.Size(300, 150) };
+            ListViewWithControls list = new ListViewWithControls { View = View.Details, Size = new Size(300, 150) };
             list.Columns.Add("one", 80);
             list.Columns.Add("two", 60);
             list.Columns.Add("three", 100);
@@ -45,6 +47,41 @@ namespace GeneralSources.Tests
                 list.View = View.Details;
                 Paint(list);
                 Assert.True(box.Visible);
+            }
+        }
+
+        [Fact]
+        public void CellControlIsPlacedOnItsCellAndFoundAgain()
+        {
+            ListViewWithControls list = NewList();
+            using (Form form = Gui.Show(list))
+            {
+                TextBox box = new TextBox();
+                Button other = new Button();
+                list.AddCellControl(box, 2, 1);
+                list.AddCellControl(other, 1, 0);
+                Paint(list);
+
+                Rectangle row = list.Items["b"].GetBounds(ItemBoundsPortion.Entire);
+                Assert.Equal(new Rectangle(row.Left + 80 + 60 + 1, row.Top, 98, row.Height), box.Bounds);
+                Assert.True(box.Visible);
+                Assert.Equal(1, list.getRow(box));
+                Assert.Same(box, list.getCellControl(2, 1));
+                Assert.Equal(-1, list.getRow(new TextBox()));
+
+                Point centre = list.PointToScreen(new Point(row.Left + 10, row.Top + row.Height / 2));
+                list.SimulateClick(centre.X, centre.Y);
+                Assert.Equal(new Control[] { box }, list.getCurrentSelectedControl());
+                Assert.Equal(box, list.getCurrentSelectedCellControls().Single().control);
+
+                list.RemoveEmbeddedControl(box);
+                Assert.False(list.Controls.Contains(box));
+                Assert.Equal("", list.Items["b"].SubItems[2].Text);
+                Assert.Null(list.getCellControl(2, 1));
+
+                list.ClearCellControls();
+                Assert.False(list.Controls.Contains(other));
+                Assert.Null(list.getCellControl(1, 0));
             }
         }
     }

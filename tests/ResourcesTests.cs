@@ -37,5 +37,30 @@ namespace GeneralSources.Tests
             using (Image image = resources.getImage("Logo", "Deutsch"))
                 Assert.Equal(new Size(3, 2), image.Size);
         }
+
+        [Fact]
+        public void StringsAreFoundByLanguageHeadingOrIsoCode()
+        {
+            ResourceManager resources = new ResourceManager();
+            resources.loadResourceFile(Write(
+                "id;comment;Deutsch;English",
+                "id;comment;de;en",
+                "Hello;greeting;Hallo;Hello",
+                @"Pair;escaped;a\;b;c\;d"), folder);
+
+            Assert.Equal("Hello", resources.GetString("Hello", "English"));
+            resources.setCurrentLanguage("Deutsch");
+            Assert.Equal("Hallo", resources.GetString("Hello"));
+            resources.setCurrentLanguage("en");
+            Assert.Equal("English", resources.getCurrentLanguage());
+            Assert.Equal(@"c\;d", resources.GetString("Pair"));
+            Assert.Null(resources.GetString("Missing"));
+
+            Assert.Equal(new[] { "Deutsch", "English" }, resources.getAllLanguages());
+            Assert.True(resources.LanguageAvailable("de"));
+            Assert.False(resources.LanguageAvailable("fr"));
+            Assert.Equal("en", resources.getIsoLetters("English"));
+            Assert.Throws<Exception>(() => resources.setCurrentLanguage("fr"));
+        }
     }
 }
