@@ -74,6 +74,16 @@ namespace GeneralSources.Tests
                 Assert.Equal(new Control[] { box }, list.getCurrentSelectedControl());
                 Assert.Equal(box, list.getCurrentSelectedCellControls().Single().control);
 
+                // A control whose column is gone gets no width, and the paint still places the rest.
+                list.Columns.RemoveAt(2);
+                Paint(list);
+                Assert.Equal(0, box.Width);
+                Assert.Equal(new Rectangle(row.Left + 80 + 1, list.Items["a"].Bounds.Top, 58, row.Height), other.Bounds);
+                // Cells follow the display order: column "two" dragged to the front.
+                list.Columns[1].DisplayIndex = 0;
+                Paint(list);
+                Assert.Equal(row.Left + 1, other.Left);
+
                 list.RemoveEmbeddedControl(box);
                 Assert.False(list.Controls.Contains(box));
                 Assert.Equal("", list.Items["b"].SubItems[2].Text);

@@ -138,10 +138,16 @@ namespace GeneralSources.Tests
                 Gui.Pump(800);
                 Assert.Equal(held, number.value);
 
+                TextBox text = number.textBox1;
                 number.ReadOnly = true;
                 Assert.False(plus.Visible);
+                Assert.True(text.ReadOnly);
                 number.MyOwnEnabled = false;
                 Assert.False(minus.Enabled);
+                number.MyOwnEnabled = true;
+                Assert.True(text.ReadOnly);
+                number.ReadOnly = false;
+                Assert.False(text.ReadOnly);
             }
         }
     }

@@ -78,18 +78,19 @@ namespace GeneralSources.ListView
             {
                 System.Windows.Forms.ListView.ColumnHeaderCollection c = this.Columns;
                 int[] l=new int[c.Count];
+                // Indices in display order, so a column dragged to the front comes first.
                 for (int i = 0; i < c.Count; i++)
                 {
-                    l[i] = c[i].Index;
+                    l[c[i].DisplayIndex] = c[i].Index;
                 }
                 return l;
             }
         }
 
         /// <summary>
-        /// Starts at the item's left edge and adds the widths of the columns before Subitem. With
-        /// widths 80, 60, 100 and Subitem 2, X is left+140 and the width is 100. An unknown itemId
-        /// measures from a zero rectangle.
+        /// Starts at the item's left edge and adds the widths of the columns shown before Subitem.
+        /// With widths 80, 60, 100 and Subitem 2, X is left+140 and the width is 100. An unknown
+        /// itemId measures from a zero rectangle; a Subitem that is no column gets width 0.
         /// </summary>
         private System.Drawing.Rectangle GetSubItemBounds(string itemId, int Subitem)
         {
@@ -115,7 +116,7 @@ namespace GeneralSources.ListView
                     subItemX += h.Width;
                 }
 
-                return new System.Drawing.Rectangle(subItemX, subItemRect.Top, Columns[colOrder[col]].Width, subItemRect.Height);
+                return new System.Drawing.Rectangle(subItemX, subItemRect.Top, col < colOrder.Length ? Columns[colOrder[col]].Width : 0, subItemRect.Height);
             }
         }
         public void AddCellControl(System.Windows.Forms.Control c, int col, int row)
@@ -330,13 +331,16 @@ namespace GeneralSources.ListView
                                     {
                                         Items[cc.itemId].SubItems[cc.Column].Text = cc.control.Text;
                                         // Sub-item BackColor is applied only when
-                                        // UseItemStyleForSubItems is false. The other cells are
-                                        // reset to the item colour so that only this cell shows
-                                        // the control's colour.
-                                        Items[cc.itemId].UseItemStyleForSubItems = false;
-                                        int length = Items[cc.itemId].SubItems.Count;
-                                        for (int i = 0; i < length; i++)
-                                            Items[cc.itemId].SubItems[i].BackColor = Items[cc.itemId].BackColor;
+                                        // UseItemStyleForSubItems is false. The first control of
+                                        // the row resets the other cells to the item colour, so
+                                        // only the controls' cells show the controls' colours.
+                                        if (Items[cc.itemId].UseItemStyleForSubItems)
+                                        {
+                                            Items[cc.itemId].UseItemStyleForSubItems = false;
+                                            int length = Items[cc.itemId].SubItems.Count;
+                                            for (int i = 0; i < length; i++)
+                                                Items[cc.itemId].SubItems[i].BackColor = Items[cc.itemId].BackColor;
+                                        }
 
                                         Items[cc.itemId].SubItems[cc.Column].BackColor = cc.control.BackColor;
                                     }

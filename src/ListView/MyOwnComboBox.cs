@@ -570,6 +570,15 @@ namespace GeneralSources.ListView
             {
                 components.Dispose();
             }
+            // The drop-down list belongs to no parent while closed, so it is disposed here. One
+            // still open is dropped without a pick: its handlers, the form's too, are detached.
+            if (disposing)
+            {
+                if (FindForm() != null)
+                    FindForm().MouseClick -= mouseclick;
+                lv.LostFocus -= lostFocus;
+                lv.Dispose();
+            }
             base.Dispose(disposing);
         }
 

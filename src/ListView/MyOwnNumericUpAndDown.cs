@@ -148,6 +148,7 @@ namespace GeneralSources.ListView
                 MyReadOnly = value;
                 button1.Visible = !MyReadOnly;
                 button2.Visible = !MyReadOnly;
+                textBox1.ReadOnly = MyReadOnly || !MyOwnEnabled;
                 // Re-assigning the same value runs the setter in the base class again so the
                 // control redraws for the new read-only state.
                 CorrectValue = CorrectValue;
@@ -174,8 +175,8 @@ namespace GeneralSources.ListView
             set
             {
                 // The chained assignment sets both buttons to value and leaves the text box
-                // read-only exactly when the control is disabled.
-                textBox1.ReadOnly = !(button1.Enabled = button2.Enabled = value);
+                // read-only when the control is disabled or ReadOnly.
+                textBox1.ReadOnly = !(button1.Enabled = button2.Enabled = value) || MyReadOnly;
                 CorrectValue = CorrectValue;
             }
         }
@@ -318,7 +319,8 @@ namespace GeneralSources.ListView
                 {
                     // Key value 188 and 190 are the comma and period keys, kept so a decimal
                     // separator can be typed in either form.
-                    if (e.KeyCode != Keys.Back && e.KeyData != Keys.Decimal && e.KeyValue != 188 && e.KeyValue != 190)
+                    // Ctrl shortcuts (copy, paste, cut) pass too.
+                    if (e.KeyCode != Keys.Back && e.KeyData != Keys.Decimal && e.KeyValue != 188 && e.KeyValue != 190 && !e.Control)
                     {
                         if (e.KeyCode != Keys.Add && e.KeyCode != Keys.Subtract && e.KeyCode != Keys.OemMinus && e.KeyCode != Keys.Oemplus) nonNumberEntered = true;
                     }

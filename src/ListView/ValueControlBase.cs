@@ -34,8 +34,9 @@ namespace GeneralSources.ListView {
         protected bool ignoreTextChange = false;
 
         public ValueControlBase() {
-            this.MyToolTip = new ToolTip();
             InitializeComponent();
+            // Held in components, so it is disposed with the control.
+            this.MyToolTip = new ToolTip(this.components);
         }
 
         public event EventHandler CorrectValueEvent;
@@ -202,13 +203,13 @@ namespace GeneralSources.ListView {
                 // report the problem.
                 this.MyValue = value;
                 double a = 0d;
-                // If the box already shows this value, listeners are told at once. With
-                // IgnoreValueChange set, the method stops here, skipping the range check and the
-                // reformatting.
+                // If the box already shows this value and IgnoreValueChange is set, listeners are
+                // told at once and the method stops here, skipping the range check and the
+                // reformatting. Otherwise they are told once, at the end.
                 if (double.TryParse(this.tbox.Text, NumberStyles.Number, MyNFI, out a)) {
-                    if (a == value) {
+                    if (a == value && IgnoreValueChange) {
                         if (this.ValueChanged != null) ValueChanged(this, new EventArgs());
-                        if (IgnoreValueChange) return;
+                        return;
                     }
                 }
                 // Valid is set only here. Out-of-range input was already marked invalid above.
