@@ -45,7 +45,6 @@ namespace GeneralSources.Observer.Complex
         {
         }
 
-        private Dictionary<object, Exception> UpdateErrors = new Dictionary<object, Exception>();
         private object lockUpdate = new object();
         public Subject()
         {
@@ -95,6 +94,8 @@ namespace GeneralSources.Observer.Complex
         public void UpdateObservers(object reason)
         {
             ArrayList temp;
+            // This round's errors alone: rounds on two threads each report their own.
+            Dictionary<object, Exception> UpdateErrors = new Dictionary<object, Exception>();
             //all actions thread - safe
             lock (lockUpdate)
             {
@@ -123,7 +124,6 @@ namespace GeneralSources.Observer.Complex
                     ObserversToAdd.Clear();
                 }
 
-                UpdateErrors.Clear();
                 // Observers are notified from a copy outside lockUpdate, so a slow Update does not
                 // hold the lock; changes queued meanwhile apply on the next call.
                 temp = (ArrayList)MyObservers.Clone();

@@ -25,7 +25,6 @@ namespace GeneralSources.Observer.Complex_With_Args
         /// A list of all attached observers.
         /// </summary>
         private ArrayList MyObservers;
-         Dictionary<Object, Exception> UpdateErrors = new Dictionary<Object,Exception>();
         public Subject()
         {
             LoggerConfig.configLogger();
@@ -70,6 +69,8 @@ namespace GeneralSources.Observer.Complex_With_Args
         public  void UpdateObservers(object reason, object[] args)
         {
             ArrayList list;
+            // This round's errors alone: rounds on two threads each report their own.
+            Dictionary<Object, Exception> UpdateErrors = new Dictionary<Object,Exception>();
 
         
             lock (lockUpdate)
@@ -105,7 +106,6 @@ namespace GeneralSources.Observer.Complex_With_Args
                 }
 
                 //Clone ArrayList to avoid concurrent modification while updating
-                UpdateErrors.Clear();
                 // Notification runs on this copy outside the lock, so observers can add or remove
                 // during Update.
                 list = (ArrayList)MyObservers.Clone();

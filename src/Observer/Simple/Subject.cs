@@ -27,9 +27,6 @@ namespace GeneralSources.Observer.Simple
         public virtual void OnUpdateError(IObserver observer, Exception e)
         {}
 
-        /// Erros ocorridos ao notificar um observador.
-        private Dictionary<Object, Exception> UpdateErrors= 
-            new Dictionary<Object, Exception>();
         private Object lockUpdate = new Object();
 
         public Subject()
@@ -72,6 +69,10 @@ namespace GeneralSources.Observer.Simple
             // IMPORTANTE: Todos os observadores devem ser notificados antes de retornar, para que as 
             // alteracoes sejam realmente efetivadas.
             ArrayList myObserversCopy;
+            // Erros ocorridos ao notificar um observador, in this round alone: rounds on two
+            // threads each report their own.
+            Dictionary<Object, Exception> UpdateErrors= 
+                new Dictionary<Object, Exception>();
             // Rounds from different threads merge and take their snapshot one at a time.
             lock (lockUpdate)
             {
@@ -107,7 +108,6 @@ namespace GeneralSources.Observer.Simple
 
                 // Copia da lista de observadores, caso aconteca o add ou remove de algum
                 // observador durante o update
-                UpdateErrors.Clear();
                 // The snapshot lets notification run outside the locks. Adds and removes made
                 // during notification stay pending until the next round.
                 myObserversCopy = (ArrayList)MyObservers.Clone(); 
