@@ -9,7 +9,7 @@ using SplashForm = GeneralSources.Splash.Splash;
 namespace GeneralSources.Tests
 {
     /// <summary>
-    /// Run with no other form open, as a program does at its start (see JOBS.md on Mono).
+    /// Each test closes every form it opens, so the next splash starts with none but its own.
     /// </summary>
     public class SplashTests
     {
@@ -31,13 +31,16 @@ namespace GeneralSources.Tests
             using (Graphics g = Graphics.FromImage(image))
                 g.Clear(Color.Red);
 
-            // The overload without a delegate goes first: those with one switch the class to
-            // closing by itself.
             Stopwatch watch = Stopwatch.StartNew();
             SplashForm.ShowSplash(image, 1000);
             Thread.Sleep(400);
-            Assert.Equal(image.Size, Application.OpenForms.OfType<SplashForm>().Single().Size);
+            SplashForm splash = Application.OpenForms.OfType<SplashForm>().Single();
+            // Its thread handles its messages, within the minimum time and after it.
+            Assert.True(splash.BeginInvoke(new MethodInvoker(() => { })).AsyncWaitHandle.WaitOne(300));
+            Assert.Equal(image.Size, splash.Size);
             Assert.Equal(Color.Red.ToArgb(), ScreenCentre().ToArgb());
+            Thread.Sleep(600);
+            Assert.True(splash.BeginInvoke(new MethodInvoker(() => { })).AsyncWaitHandle.WaitOne(300));
             SplashForm.EndSplash();
             Assert.True(watch.ElapsedMilliseconds >= 1000);
             Assert.Empty(Application.OpenForms.OfType<SplashForm>());
@@ -54,6 +57,31 @@ namespace GeneralSources.Tests
             SplashForm.ShowSplash(image, 500, () => called.Set());
             Assert.True(called.WaitOne(5000));
             Assert.True(watch.ElapsedMilliseconds >= 500);
+            Assert.Empty(Application.OpenForms.OfType<SplashForm>());
+        }
+
+        [Fact]
+        public void SplashEndsFromTheThreadOfAnOpenForm()
+        {
+            Bitmap image = new Bitmap(200, 100);
+            ManualResetEvent ended = new ManualResetEvent(false);
+            // On a thread of its own, so that a hang fails the test instead of stopping the run.
+            Thread program = new Thread(() =>
+            {
+                using (Form main = new Form())
+                {
+                    main.Show();
+                    Application.DoEvents();
+                    SplashForm.ShowSplash(image, 300);
+                    SplashForm.EndSplash();
+                    ended.Set();
+                    Application.DoEvents();
+                }
+            }) { IsBackground = true };
+            program.SetApartmentState(ApartmentState.STA);
+            program.Start();
+            Assert.True(ended.WaitOne(5000));
+            program.Join();
             Assert.Empty(Application.OpenForms.OfType<SplashForm>());
         }
     }

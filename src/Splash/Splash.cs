@@ -43,7 +43,7 @@ namespace GeneralSources.Splash
             showing = true;
             t = new Thread(showMethod);
             // The splash form is created, shown and closed on this thread, not on the caller's.
-            t.SetApartmentState(ApartmentState.MTA);
+            t.SetApartmentState(ApartmentState.STA);
             t.Start(Time);
         }
 
@@ -54,27 +54,29 @@ namespace GeneralSources.Splash
             MyBackgroundImage = Background;
             showing = true;
             t = new Thread(showMethod);
-            t.SetApartmentState(ApartmentState.MTA);
+            t.SetApartmentState(ApartmentState.STA);
             t.Start(Time);
         }
 
         public static void ShowSplash(Image Background, int minTime)
         {
+            Splash.CloseAfterMinTime = false;
             EndDelegate = null;
             MyBackgroundImage = Background;
             showing = true;
             t = new Thread(showMethod);
-            t.SetApartmentState(ApartmentState.MTA);
+            t.SetApartmentState(ApartmentState.STA);
             t.Start(minTime);
         }
 
         public static void ShowSplash(Image Background)
         {
+            Splash.CloseAfterMinTime = false;
             EndDelegate = null;
             MyBackgroundImage = Background;
             showing = true;
             t = new Thread(showMethod);
-            t.SetApartmentState(ApartmentState.MTA);
+            t.SetApartmentState(ApartmentState.STA);
             // Default minimum display time is 3000 ms.
             t.Start(3000);
         }
@@ -104,10 +106,16 @@ namespace GeneralSources.Splash
                 syncStart[0] = true;
                 MySplash.Show();
                 Application.DoEvents();
-                // Sleep only for what remains. With minTime 3000 and Show taking 200 ms, this
-                // sleeps 2800 ms; if Show took longer than minTime, there is no sleep.
+                // Handles the splash's messages for what remains, so it paints and answers. With
+                // minTime 3000 and Show taking 200 ms, this goes on 2800 ms; if Show took longer
+                // than minTime, it ends at once.
                 int sw = (int)(DateTime.Now.Subtract(start).TotalMilliseconds);
-                if (sw < minTime) Thread.Sleep(minTime - sw);
+                while (sw < minTime)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(Math.Min(10, minTime - sw));
+                    sw = (int)(DateTime.Now.Subtract(start).TotalMilliseconds);
+                }
 
                 // Second lock, for wake_up main thread
                 System.Threading.Monitor.Pulse(syncStart);
@@ -131,10 +139,11 @@ namespace GeneralSources.Splash
                     {
                         try
                         {
-                            // Invoke runs BringToFront on each form's own thread. It needs a
+                            // BeginInvoke queues BringToFront on each form's own thread without
+                            // waiting, as that thread may be waiting in EndSplash. It needs a
                             // created handle, hence the check.
                             if (!lf[i].Equals(MySplash) && lf[i].IsHandleCreated)
-                                lf[i].Invoke(new delegateVoid(lf[i].BringToFront));
+                                lf[i].BeginInvoke(new delegateVoid(lf[i].BringToFront));
                         }
                         catch (Exception e)
                         {
@@ -164,8 +173,13 @@ namespace GeneralSources.Splash
                 lock (syncEnd)
                 {
                     // The flag catches a signal from EndSplash that arrived before this Wait; a
-                    // Pulse with no waiter would otherwise be lost.
-                    if (!((bool)syncEnd[0])) System.Threading.Monitor.Wait(syncEnd);
+                    // Pulse with no waiter would otherwise be lost. The splash's messages are
+                    // handled while it waits.
+                    while (!((bool)syncEnd[0]))
+                    {
+                        System.Threading.Monitor.Wait(syncEnd, 10);
+                        Application.DoEvents();
+                    }
                     syncEnd[0] = false;
                     FormCollection FC = Application.OpenForms;
                     if (FC.Count > 1)
@@ -179,8 +193,9 @@ namespace GeneralSources.Splash
                         {
                             try
                             {
+                                // Queued, not waited for: the form's thread may be in EndSplash.
                                 if (!lf[i].Equals(MySplash))
-                                    lf[i].Invoke(new delegateVoid(lf[i].BringToFront));
+                                    lf[i].BeginInvoke(new delegateVoid(lf[i].BringToFront));
                             }
                             catch (Exception ex)
                             {
