@@ -28,6 +28,7 @@ namespace GeneralSources.Com
                 key = comNames[i];
                 ret.Add(rkey.GetValue(key).ToString());
             }
+            rkey.Close();
 
             return ret;
         }

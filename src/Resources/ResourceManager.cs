@@ -146,51 +146,53 @@ namespace GeneralSources.Resources
 
         private void Load()
         {
-            StreamReader sr = new StreamReader(Filepath);
-
-            String line = sr.ReadLine();
-            String[] allHeaderParts = getColumnValues(line);
-
-            // Columns 0 and 1 are id and comment, so language columns start at index 2.
-            int i = 2;
-            while (i < allHeaderParts.Length)
+            // Closed at the end, also when a row throws.
+            using (StreamReader sr = new StreamReader(Filepath))
             {
-                //Heading ist auf # 3
-                DicLanguagesStrings.Add(allHeaderParts[i], new Dictionary<string, string>());
-                DicLanguagesImages.Add(allHeaderParts[i], new Dictionary<string, string>());
-                i++;
-            }
+                String line = sr.ReadLine();
+                String[] allHeaderParts = getColumnValues(line);
 
-            line = sr.ReadLine();
-            String[] allIsoParts = getColumnValues(line);
-            i = 2;
-            while (i < allHeaderParts.Length)
-            {
-                // Throws IndexOutOfRange if the ISO row has fewer columns than the header.
-                DicIsoCultures.Add(allHeaderParts[i], allIsoParts[i]);
-                i++;
-            }
-
-            line = sr.ReadLine();
-            while (line != null)
-            {
-                String[] allDataParts = getColumnValues(line);
-
-                i = 2;//Dritte Column. Erste = ID und zweite = Kommentare
-                while (i < allDataParts.Length)
+                // Columns 0 and 1 are id and comment, so language columns start at index 2.
+                int i = 2;
+                while (i < allHeaderParts.Length)
                 {
-                    // Rows whose id starts with "Image:" go to the image table with that prefix
-                    // removed, so "Image:Logo" is stored under "Logo".
-                    if (allDataParts[0].StartsWith("Image:"))
-                    {
-                        DicLanguagesImages[allHeaderParts[i]].Add(allDataParts[0].Substring(6), allDataParts[i]);
-                    }
-                    else
-                        DicLanguagesStrings[allHeaderParts[i]].Add(allDataParts[0], allDataParts[i]);
+                    //Heading ist auf # 3
+                    DicLanguagesStrings.Add(allHeaderParts[i], new Dictionary<string, string>());
+                    DicLanguagesImages.Add(allHeaderParts[i], new Dictionary<string, string>());
                     i++;
                 }
 
                 line = sr.ReadLine();
+                String[] allIsoParts = getColumnValues(line);
+                i = 2;
+                while (i < allHeaderParts.Length)
+                {
+                    // Throws IndexOutOfRange if the ISO row has fewer columns than the header.
+                    DicIsoCultures.Add(allHeaderParts[i], allIsoParts[i]);
+                    i++;
+                }
+
+                line = sr.ReadLine();
+                while (line != null)
+                {
+                    String[] allDataParts = getColumnValues(line);
+
+                    i = 2;//Dritte Column. Erste = ID und zweite = Kommentare
+                    while (i < allDataParts.Length)
+                    {
+                        // Rows whose id starts with "Image:" go to the image table with that prefix
+                        // removed, so "Image:Logo" is stored under "Logo".
+                        if (allDataParts[0].StartsWith("Image:"))
+                        {
+                            DicLanguagesImages[allHeaderParts[i]].Add(allDataParts[0].Substring(6), allDataParts[i]);
+                        }
+                        else
+                            DicLanguagesStrings[allHeaderParts[i]].Add(allDataParts[0], allDataParts[i]);
+                        i++;
+                    }
+
+                    line = sr.ReadLine();
+                }
             }
         }
 
