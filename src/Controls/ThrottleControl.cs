@@ -106,17 +106,17 @@ namespace GeneralSources.Controls
         {
             tbValue.Text = trackBar1.Value.ToString();
 
-            if (l != null) l.Invoke(this, new EventArgs());
+            if (valueChangedEvent != null) valueChangedEvent.Invoke(this, new EventArgs());
         }
 
         /// <summary>
         /// Backing store for ValueChanged. It is raised only from trackBar1_ValueChanged.
         /// </summary>
-        private EventHandler l;
+        private EventHandler valueChangedEvent;
         public event EventHandler ValueChanged
         {
-            add { l += value; }
-            remove { l -= value; }
+            add { valueChangedEvent += value; }
+            remove { valueChangedEvent -= value; }
         }
     }
 }
