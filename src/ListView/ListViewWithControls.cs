@@ -43,7 +43,7 @@ namespace GeneralSources.ListView
         private bool MyHideControlsDueScroll = true;
         private object lockUpdate = new object();
         private bool FirstAllInvisibleDueScroll = true;
-        private bool allInvisbleDueScroll = false;
+        private bool allInvisibleDueScroll = false;
         #endregion
 
         #region Constructor
@@ -280,17 +280,16 @@ namespace GeneralSources.ListView
             switch (m.Msg)
             {
                 case WM_VSCROLL:
-                    IntPtr lp = m.WParam;
                     // The low bits of wParam hold the scroll code. While scrolling, the controls
                     // are hidden and their text is painted into the cells. SB_ENDSCROLL clears
                     // that state and forces a repaint so the controls are placed again.
-                    if ((lp.ToInt32() & 0xF) == SB_ENDSCROLL)
+                    if ((m.WParam.ToInt32() & 0xF) == SB_ENDSCROLL)
                     {
-                        this.allInvisbleDueScroll = false;
+                        this.allInvisibleDueScroll = false;
                         this.Invalidate();
                     }
                     else
-                        this.allInvisbleDueScroll = true;
+                        this.allInvisibleDueScroll = true;
                     break;
                 // Handled before base.WndProc, so the controls are placed before the list paints
                 // itself.
@@ -305,7 +304,7 @@ namespace GeneralSources.ListView
                         {
                             // During a scroll only the first paint does any work (it copies text
                             // into the cells); later paints skip straight to the base handler.
-                            if (this.allInvisbleDueScroll && !this.FirstAllInvisibleDueScroll)
+                            if (this.allInvisibleDueScroll && !this.FirstAllInvisibleDueScroll)
                             {
                                 // Balances the SuspendLayout above before leaving the switch.
                                 this.ResumeLayout();
@@ -322,7 +321,7 @@ namespace GeneralSources.ListView
                                 continue;
                             }
 
-                            if (allInvisbleDueScroll && MyHideControlsDueScroll)
+                            if (allInvisibleDueScroll && MyHideControlsDueScroll)
                             {
                                 if (FirstAllInvisibleDueScroll)
                                 {
@@ -390,7 +389,7 @@ namespace GeneralSources.ListView
                         // placeholder pass again.
                         if (MyHideControlsDueScroll)
                         {
-                            if (allInvisbleDueScroll)
+                            if (allInvisibleDueScroll)
                                 FirstAllInvisibleDueScroll = false;
                             else
                                 FirstAllInvisibleDueScroll = true;

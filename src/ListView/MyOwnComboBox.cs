@@ -135,7 +135,7 @@ namespace GeneralSources.ListView
         /// One-element array, so SelectIndices hands out this same array. -1 means nothing
         /// selected.
         /// </summary>
-        private int[] MySelectedItem= new int[1];
+        private int[] MySelectedIndices= new int[1];
         /// <summary> 
         /// Erforderliche Designervariable.
         /// </summary>
@@ -166,7 +166,7 @@ namespace GeneralSources.ListView
             // Delegates are kept in fields so closeCombo can detach the exact instances attached
             // on open.
             lostFocus = new EventHandler(lv_LostFocus);
-            selectedIndex = new EventHandler(lv_SelectedIndexChanged);
+            selectedIndexChanged = new EventHandler(lv_SelectedIndexChanged);
             mouseclick = new MouseEventHandler(MyOwnComboBox_MouseClick);
             // Created once and hidden. It joins Parent.Controls only while the drop-down is open.
             lv = new System.Windows.Forms.ListView();
@@ -270,7 +270,7 @@ namespace GeneralSources.ListView
         }
        
         EventHandler lostFocus ;
-        EventHandler selectedIndex;
+        EventHandler selectedIndexChanged;
         MouseEventHandler mouseclick ;
 
         public object SelectedItem
@@ -278,15 +278,15 @@ namespace GeneralSources.ListView
             get
             {
                 // An index of -1 or one past the end of Items yields null.
-                if (MySelectedItem[0] < 0 || Items.Count <= MySelectedItem[0])
+                if (MySelectedIndices[0] < 0 || Items.Count <= MySelectedIndices[0])
                     return null;
-                return Items[MySelectedItem[0]];
+                return Items[MySelectedIndices[0]];
             }
             set
             {
                 // Null clears only the index. The text is left as it is. Values not in Items are
                 // ignored.
-                if (value == null) { MySelectedItem[0] = -1; return; }
+                if (value == null) { MySelectedIndices[0] = -1; return; }
                 if (!MyItems.Contains(value.ToString())) return;
                 // Set before the text, so the TextChanged check in DropDownList style accepts the
                 // new text at once.
@@ -298,7 +298,7 @@ namespace GeneralSources.ListView
                 {
                     if (MyItems[i] == value.ToString())
                     {
-                        MySelectedItem[0] = i;
+                        MySelectedIndices[0] = i;
                         break;
                     }
                 }
@@ -324,7 +324,7 @@ namespace GeneralSources.ListView
         public int[] SelectIndices
         {
             // Returns the live array, not a copy.
-            get { return MySelectedItem; }
+            get { return MySelectedIndices; }
         }
         private EventHandler controlWasClickedEvent;
         public event EventHandler ControlWasClicked
@@ -402,7 +402,7 @@ namespace GeneralSources.ListView
                 Parent.Controls.Add(lv);
                 lv.ClientSize = new System.Drawing.Size(width > this.Width ? width : this.Width, height > 140 ? 140 : height);
                     // These handlers are attached only while open; closeCombo detaches them.
-                    lv.SelectedIndexChanged += selectedIndex;
+                    lv.SelectedIndexChanged += selectedIndexChanged;
                     lv.LostFocus += lostFocus;
 
                     // A click anywhere on the form closes the list.
@@ -470,11 +470,11 @@ namespace GeneralSources.ListView
             {
                 Form form = FindForm();
                 if (form != null)
-                    FindForm().MouseClick -= mouseclick;
+                    form.MouseClick -= mouseclick;
                 // Detached before the list is removed, so a focus change caused by the removal
                 // cannot call closeCombo again.
                 lv.LostFocus -= lostFocus;
-                lv.SelectedIndexChanged -= selectedIndex;
+                lv.SelectedIndexChanged -= selectedIndexChanged;
                 if (lv.SelectedItems.Count > 0)
                 {
                     // Set before the text for the same reason as in the SelectedItem setter.
@@ -499,12 +499,12 @@ namespace GeneralSources.ListView
             if (lv.SelectedIndices.Count > 0)
             {
                 MySelectedItemText = lv.SelectedItems[0].Text;
-                MySelectedItem[0] = lv.SelectedIndices[0];
+                MySelectedIndices[0] = lv.SelectedIndices[0];
             }
             else
             {
                 MySelectedItemText = null;
-                MySelectedItem[0] = -1;
+                MySelectedIndices[0] = -1;
             }
         }
 
@@ -554,7 +554,7 @@ namespace GeneralSources.ListView
             }
         }
 
-        private void textBox1_Leave_1(object sender, EventArgs e)
+        private void textBox1_Leave(object sender, EventArgs e)
         {
             if (leaveInputFocusEvent != null)
                 leaveInputFocusEvent(this, e);
@@ -602,7 +602,7 @@ namespace GeneralSources.ListView
             this.textBox1.Size = new System.Drawing.Size(102, 20);
             this.textBox1.TabIndex = 0;
             this.textBox1.Click += new System.EventHandler(this.textBox1_Click);
-            this.textBox1.Leave += new System.EventHandler(this.textBox1_Leave_1);
+            this.textBox1.Leave += new System.EventHandler(this.textBox1_Leave);
             this.textBox1.SizeChanged += new System.EventHandler(this.textBox1_SizeChanged);
             this.textBox1.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
             // 

@@ -72,7 +72,7 @@ namespace GeneralSources.ListView
 
             textBox1.Text = value.ToString(MyFormatString, nfi);
             textBox1.BackColorChanged += new EventHandler(textBox1_BackColorChanged);
-            MytimerDown.Tick += new EventHandler(Mytimer_Tick);
+            MytimerDown.Tick += new EventHandler(MytimerDown_Tick);
             MytimerUp.Tick += new EventHandler(MytimerUp_Tick);
 
         }
@@ -217,8 +217,8 @@ namespace GeneralSources.ListView
             // The bounds are rounded to the culture's decimal count, and the looser of the rounded
             // and exact bound is used, so a displayed rounded limit such as 0.33 for a minimum of
             // 0.333 still counts as valid.
-            double tempMin = Math.Round(min, nfi.NumberDecimalDigits);
-            double tempMax = Math.Round(max, nfi.NumberDecimalDigits);
+            double roundedMin = Math.Round(min, nfi.NumberDecimalDigits);
+            double roundedMax = Math.Round(max, nfi.NumberDecimalDigits);
 
             double result;
 
@@ -226,7 +226,7 @@ namespace GeneralSources.ListView
             {
                 CorrectValue = false;
             }
-            else if (result >= (tempMin < min ? tempMin : min) && result <= (tempMax > max ? tempMax : max))
+            else if (result >= (roundedMin < min ? roundedMin : min) && result <= (roundedMax > max ? roundedMax : max))
             {
                 CorrectValue = true;
                 // IgnoreValueChange is set around the assignment so storing the parsed value does
@@ -235,11 +235,11 @@ namespace GeneralSources.ListView
                 value = result;
                 IgnoreValueChange = false;
             }
-            else if ((result < (tempMin < min ? tempMin : min)))
+            else if ((result < (roundedMin < min ? roundedMin : min)))
             {
                 CorrectValue = false;
             }
-            else if (result > (tempMax > max ? tempMax : max))
+            else if (result > (roundedMax > max ? roundedMax : max))
             {
                 CorrectValue = false;
             }
@@ -264,7 +264,6 @@ namespace GeneralSources.ListView
             nfi.NumberGroupSeparator = "";
             nfi.NumberDecimalDigits = MyDecimalDigits;
 
-            nfi.NumberGroupSeparator = "";
             textBox1.Text = value.ToString(MyFormatString, nfi);
             if (ControlWasClicked != null) ControlWasClicked(this, e);
             if (LeaveInputFocus != null) LeaveInputFocus(this, e);
@@ -317,10 +316,10 @@ namespace GeneralSources.ListView
             {
                 if (e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9)
                 {
-                    // Key value 188 and 190 are the comma and period keys, kept so a decimal
-                    // separator can be typed in either form.
+                    // The comma and period keys are kept, so a decimal separator can be typed in
+                    // either form.
                     // Ctrl shortcuts (copy, paste, cut) pass too.
-                    if (e.KeyCode != Keys.Back && e.KeyData != Keys.Decimal && e.KeyValue != 188 && e.KeyValue != 190 && !e.Control)
+                    if (e.KeyCode != Keys.Back && e.KeyData != Keys.Decimal && e.KeyCode != Keys.Oemcomma && e.KeyCode != Keys.OemPeriod && !e.Control)
                     {
                         if (e.KeyCode != Keys.Add && e.KeyCode != Keys.Subtract && e.KeyCode != Keys.OemMinus && e.KeyCode != Keys.Oemplus) nonNumberEntered = true;
                     }
@@ -350,7 +349,7 @@ namespace GeneralSources.ListView
         }
 
 
-        void Mytimer_Tick(object sender, EventArgs e)
+        void MytimerDown_Tick(object sender, EventArgs e)
         {
             countTicks++;
             MouseWasHold = false;

@@ -185,12 +185,12 @@ namespace GeneralSources.ListView {
             }
             set {
                 NumberFormatInfo MyNFI = new CultureInfo(System.Threading.Thread.CurrentThread.CurrentUICulture.IetfLanguageTag, false).NumberFormat;
-                double HelpMin1 = Math.Round(this.min, MyNFI.NumberDecimalDigits);
-                double HelpMax1 = Math.Round(this.max, MyNFI.NumberDecimalDigits);
+                double roundedMin = Math.Round(this.min, MyNFI.NumberDecimalDigits);
+                double roundedMax = Math.Round(this.max, MyNFI.NumberDecimalDigits);
                 // The accepted range is widened by rounding the bounds to the UI culture's default
                 // decimal digits. For example, with min 0.333 rounded to 0.33, a value of 0.331
                 // still counts as valid.
-                if ((value > ((HelpMax1 > max) ? HelpMax1 : max)) || (value < ((HelpMin1 < min) ? HelpMin1 : min))) {
+                if ((value > ((roundedMax > max) ? roundedMax : max)) || (value < ((roundedMin < min) ? roundedMin : min))) {
                     NumberFormatInfo MyNFI2 = new CultureInfo(System.Threading.Thread.CurrentThread.CurrentUICulture.IetfLanguageTag, false).NumberFormat;
                     MyNFI2.NumberDecimalDigits = this.MyDecimalDigits;
                     MyNFI2.NumberGroupSeparator = "";
@@ -202,18 +202,18 @@ namespace GeneralSources.ListView {
                 // The value is stored even when it is out of range. Only the colour and the event
                 // report the problem.
                 this.MyValue = value;
-                double a = 0d;
+                double shownValue = 0d;
                 // If the box already shows this value and IgnoreValueChange is set, listeners are
                 // told at once and the method stops here, skipping the range check and the
                 // reformatting. Otherwise they are told once, at the end.
-                if (double.TryParse(this.tbox.Text, NumberStyles.Number, MyNFI, out a)) {
-                    if (a == value && IgnoreValueChange) {
+                if (double.TryParse(this.tbox.Text, NumberStyles.Number, MyNFI, out shownValue)) {
+                    if (shownValue == value && IgnoreValueChange) {
                         if (this.ValueChanged != null) ValueChanged(this, new EventArgs());
                         return;
                     }
                 }
                 // Valid is set only here. Out-of-range input was already marked invalid above.
-                if ((value >= ((HelpMin1 < min) ? HelpMin1 : min)) && (value <= ((HelpMax1 > max) ? HelpMax1 : max)))
+                if ((value >= ((roundedMin < min) ? roundedMin : min)) && (value <= ((roundedMax > max) ? roundedMax : max)))
                     this.CorrectValue = true;
                 MyNFI.NumberDecimalDigits = this.MyDecimalDigits;
                 MyNFI.NumberGroupSeparator = "";
