@@ -22,7 +22,7 @@ namespace GeneralSources.Splash
         }
 
         static Image MyBackgroundImage = null;
-        static Thread t = null;
+        static Thread splashThread = null;
         static EndSplashDelegate EndDelegate = null;
         static Color TransparencyColor = Color.Empty;
         static bool CloseAfterMinTime = false;
@@ -41,10 +41,10 @@ namespace GeneralSources.Splash
             EndDelegate = Delegate;
             MyBackgroundImage = Background;
             showing = true;
-            t = new Thread(showMethod);
+            splashThread = new Thread(showMethod);
             // The splash form is created, shown and closed on this thread, not on the caller's.
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start(Time);
+            splashThread.SetApartmentState(ApartmentState.STA);
+            splashThread.Start(Time);
         }
 
         public static void ShowSplash(Image Background, int Time, EndSplashDelegate Delegate)
@@ -53,9 +53,9 @@ namespace GeneralSources.Splash
             EndDelegate = Delegate;
             MyBackgroundImage = Background;
             showing = true;
-            t = new Thread(showMethod);
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start(Time);
+            splashThread = new Thread(showMethod);
+            splashThread.SetApartmentState(ApartmentState.STA);
+            splashThread.Start(Time);
         }
 
         public static void ShowSplash(Image Background, int minTime)
@@ -64,9 +64,9 @@ namespace GeneralSources.Splash
             EndDelegate = null;
             MyBackgroundImage = Background;
             showing = true;
-            t = new Thread(showMethod);
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start(minTime);
+            splashThread = new Thread(showMethod);
+            splashThread.SetApartmentState(ApartmentState.STA);
+            splashThread.Start(minTime);
         }
 
         public static void ShowSplash(Image Background)
@@ -75,10 +75,10 @@ namespace GeneralSources.Splash
             EndDelegate = null;
             MyBackgroundImage = Background;
             showing = true;
-            t = new Thread(showMethod);
-            t.SetApartmentState(ApartmentState.STA);
+            splashThread = new Thread(showMethod);
+            splashThread.SetApartmentState(ApartmentState.STA);
             // Default minimum display time is 3000 ms.
-            t.Start(3000);
+            splashThread.Start(3000);
         }
 
         static Splash MySplash = null;
@@ -232,11 +232,11 @@ namespace GeneralSources.Splash
                 System.Threading.Monitor.Pulse(syncEnd);
             }
 
-            if (t != null)
+            if (splashThread != null)
             {
-                if (t.IsAlive)
+                if (splashThread.IsAlive)
                 {
-                    t.Join();
+                    splashThread.Join();
                 }
             }
 
