@@ -21,12 +21,10 @@ namespace GeneralSources.Com
                 return ret;
 
             String[] comNames = rkey.GetValueNames();
-            string key;
 
             for (int i = 0; i < comNames.Length; i++)
             {
-                key = comNames[i];
-                ret.Add(rkey.GetValue(key).ToString());
+                ret.Add(rkey.GetValue(comNames[i]).ToString());
             }
             rkey.Close();
 

@@ -28,14 +28,12 @@ namespace GeneralSources.Logging
         /// </summary>
         public static ILog GetLogger(Type classtype)
         {
-            Logger logger = new Logger(log4net.LogManager.GetLogger(classtype));
-            return logger;
+            return new Logger(log4net.LogManager.GetLogger(classtype));
         }
 
         public static ILog GetLogger(string name)
         {
-            Logger logger = new Logger(log4net.LogManager.GetLogger(name));
-            return logger;
+            return new Logger(log4net.LogManager.GetLogger(name));
         }
         #region ILog Members
 
