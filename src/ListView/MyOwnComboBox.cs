@@ -574,8 +574,9 @@ namespace GeneralSources.ListView
             // still open is dropped without a pick: its handlers, the form's too, are detached.
             if (disposing)
             {
-                if (FindForm() != null)
-                    FindForm().MouseClick -= mouseclick;
+                Form form = FindForm();
+                if (form != null)
+                    form.MouseClick -= mouseclick;
                 lv.LostFocus -= lostFocus;
                 lv.Dispose();
             }
